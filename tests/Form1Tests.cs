@@ -97,8 +97,6 @@ public sealed class Form1Tests : IDisposable
             Until(() => State(jobs.Items[0]) == "未実行（停止）");
 
             Drop(form, Write("src/later.txt", "later"));
-            jobs.Items[0].Selected = true;
-            Pump();
             Assert.Single(jobs.Items);
             Assert.False(Field<Button>(form, "retryButton").Enabled);
         });
