@@ -73,7 +73,7 @@ public partial class Form1 : Form
 
     private void button1_Click(object sender, EventArgs e)
     {
-        Form2 f = new Form2();
+        using Form2 f = new Form2();
         f.ShowDialog();
     }
 
@@ -431,7 +431,7 @@ public partial class Form1 : Form
 
     private void button1_Click_1(object sender, EventArgs e)
     {
-        Form2 dialog = new Form2();
+        using Form2 dialog = new Form2();
         dialog.ShowDialog();
     }
 }

@@ -120,17 +120,20 @@ public sealed class Form1Tests : IDisposable
     {
         string[] texts = Array.Empty<string>();
         bool closedByOk = false;
+        Form? about = null;
         WithForm(form =>
         {
             form.Show();
-            using IDisposable about = OnDialog(dialog =>
+            using IDisposable onAbout = OnDialog(dialog =>
             {
+                about = dialog;
                 texts = dialog.Controls.OfType<Label>().Select(label => label.Text).ToArray();
                 dialog.Controls.OfType<Button>().Single().PerformClick();
                 closedByOk = !dialog.Visible;
                 if (!closedByOk) dialog.Close();
             });
             Field<Button>(form, "button1").PerformClick();
+            Assert.True(about!.IsDisposed);
         });
 
         Assert.Contains(texts, text => text.Contains("SD Copy Queue"));
