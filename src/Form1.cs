@@ -218,16 +218,16 @@ public partial class Form1 : Form
 
     private void Timer_Tick(object? sender, EventArgs e)
     {
-        long copy = Interlocked.Read(ref total);
+        long totalNow = Interlocked.Read(ref total);
         long copiedNow = Interlocked.Read(ref copied);
         // Percentage of the current file only, e.g. 3 MB of 12 MB gives 25.
-        progress.Value = copy > 0 ? (int)Math.Clamp(copiedNow * 100.0 / copy, 0, 100) : 0;
+        progress.Value = totalNow > 0 ? (int)Math.Clamp(copiedNow * 100.0 / totalNow, 0, 100) : 0;
         if (!halt)
         {
             int failedRows = jobs.Items.Cast<ListViewItem>().Count(row => row.Tag is Job job && job.State == JobState.Failed);
             status.Text = outstanding == 0
                 ? $"処理待機中　エラーのある行: {failedRows} 件（選択してリトライできます）"
-                : $"残り {outstanding} 件　{Volatile.Read(ref currentFile)}　{copiedNow / 1048576.0:F1} / {copy / 1048576.0:F1} MB";
+                : $"残り {outstanding} 件　{Volatile.Read(ref currentFile)}　{copiedNow / 1048576.0:F1} / {totalNow / 1048576.0:F1} MB";
         }
 
         choose.Enabled = outstanding == 0 && !halt;
@@ -354,8 +354,7 @@ public partial class Form1 : Form
 
     private void CopyTree(string source, string destination, CopyResult result)
     {
-        CancellationToken token = stopping.Token;
-        token.ThrowIfCancellationRequested();
+        stopping.Token.ThrowIfCancellationRequested();
         try
         {
             FileAttributes attributes = File.GetAttributes(source);
