@@ -18,7 +18,7 @@ partial class Form1
     private Panel topPanel = null!;
     private Panel bottomPanel = null!;
     private System.Windows.Forms.Timer timer = null!;
-    private Button button1 = null!;
+    private Button aboutButton = null!;
 
     protected override void Dispose(bool disposing)
     {
@@ -45,7 +45,7 @@ partial class Form1
         stateColumn = new ColumnHeader();
         destinationColumn = new ColumnHeader();
         topPanel = new Panel();
-        button1 = new Button();
+        aboutButton = new Button();
         bottomPanel = new Panel();
         timer = new System.Windows.Forms.Timer(components);
         retryMenu.SuspendLayout();
@@ -163,7 +163,7 @@ partial class Form1
         // 
         // topPanel
         // 
-        topPanel.Controls.Add(button1);
+        topPanel.Controls.Add(aboutButton);
         topPanel.Controls.Add(choose);
         topPanel.Controls.Add(target);
         topPanel.Controls.Add(cancel);
@@ -174,16 +174,16 @@ partial class Form1
         topPanel.Size = new Size(964, 48);
         topPanel.TabIndex = 0;
         // 
-        // button1
+        // aboutButton
         // 
-        button1.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-        button1.Location = new Point(871, 12);
-        button1.Name = "button1";
-        button1.Size = new Size(81, 25);
-        button1.TabIndex = 4;
-        button1.Text = "About";
-        button1.UseVisualStyleBackColor = true;
-        button1.Click += button1_Click_1;
+        aboutButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+        aboutButton.Location = new Point(871, 12);
+        aboutButton.Name = "aboutButton";
+        aboutButton.Size = new Size(81, 25);
+        aboutButton.TabIndex = 4;
+        aboutButton.Text = "About";
+        aboutButton.UseVisualStyleBackColor = true;
+        aboutButton.Click += aboutButton_Click_1;
         // 
         // bottomPanel
         // 

@@ -71,10 +71,10 @@ public partial class Form1 : Form
         InitializeComponent();
     }
 
-    private void button1_Click(object sender, EventArgs e)
+    private void aboutButton_Click(object sender, EventArgs e)
     {
-        using Form2 f = new Form2();
-        f.ShowDialog();
+        using Form2 dialog = new Form2();
+        dialog.ShowDialog();
     }
 
     private void Choose_Click(object? sender, EventArgs e)
@@ -428,7 +428,7 @@ public partial class Form1 : Form
         }
     }
 
-    private void button1_Click_1(object sender, EventArgs e)
+    private void aboutButton_Click_1(object sender, EventArgs e)
     {
         using Form2 dialog = new Form2();
         dialog.ShowDialog();

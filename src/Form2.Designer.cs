@@ -3,10 +3,10 @@ namespace SdCopyQueue;
 partial class Form2
 {
     private System.ComponentModel.IContainer components = null!;
-    private Label label1 = null!;
-    private Label label2 = null!;
-    private Label label3 = null!;
-    private Button button1 = null!;
+    private Label nameLabel = null!;
+    private Label copyrightLabel = null!;
+    private Label versionLabel = null!;
+    private Button okButton = null!;
 
     protected override void Dispose(bool disposing)
     {
@@ -19,59 +19,59 @@ partial class Form2
 
     private void InitializeComponent()
     {
-        label1 = new Label();
-        label2 = new Label();
-        label3 = new Label();
-        button1 = new Button();
+        nameLabel = new Label();
+        copyrightLabel = new Label();
+        versionLabel = new Label();
+        okButton = new Button();
         SuspendLayout();
         // 
-        // label1
+        // nameLabel
         // 
-        label1.AutoSize = true;
-        label1.Font = new Font("Yu Gothic UI", 12F);
-        label1.Location = new Point(53, 9);
-        label1.Name = "label1";
-        label1.Size = new Size(52, 21);
-        label1.TabIndex = 0;
-        label1.Text = "label1";
+        nameLabel.AutoSize = true;
+        nameLabel.Font = new Font("Yu Gothic UI", 12F);
+        nameLabel.Location = new Point(53, 9);
+        nameLabel.Name = "nameLabel";
+        nameLabel.Size = new Size(52, 21);
+        nameLabel.TabIndex = 0;
+        nameLabel.Text = "label1";
         // 
-        // label2
+        // copyrightLabel
         // 
-        label2.AutoSize = true;
-        label2.Location = new Point(57, 39);
-        label2.Name = "label2";
-        label2.Size = new Size(38, 15);
-        label2.TabIndex = 1;
-        label2.Text = "label2";
+        copyrightLabel.AutoSize = true;
+        copyrightLabel.Location = new Point(57, 39);
+        copyrightLabel.Name = "copyrightLabel";
+        copyrightLabel.Size = new Size(38, 15);
+        copyrightLabel.TabIndex = 1;
+        copyrightLabel.Text = "label2";
         // 
-        // label3
+        // versionLabel
         // 
-        label3.AutoSize = true;
-        label3.Location = new Point(65, 56);
-        label3.Name = "label3";
-        label3.Size = new Size(38, 15);
-        label3.TabIndex = 2;
-        label3.Text = "label3";
+        versionLabel.AutoSize = true;
+        versionLabel.Location = new Point(65, 56);
+        versionLabel.Name = "versionLabel";
+        versionLabel.Size = new Size(38, 15);
+        versionLabel.TabIndex = 2;
+        versionLabel.Text = "label3";
         // 
-        // button1
+        // okButton
         // 
-        button1.Location = new Point(71, 81);
-        button1.Name = "button1";
-        button1.Size = new Size(75, 23);
-        button1.TabIndex = 3;
-        button1.Text = "O K";
-        button1.UseVisualStyleBackColor = true;
-        button1.Click += button1_Click_1;
+        okButton.Location = new Point(71, 81);
+        okButton.Name = "okButton";
+        okButton.Size = new Size(75, 23);
+        okButton.TabIndex = 3;
+        okButton.Text = "O K";
+        okButton.UseVisualStyleBackColor = true;
+        okButton.Click += okButton_Click_1;
         // 
         // Form2
         // 
         AutoScaleDimensions = new SizeF(7F, 15F);
         AutoScaleMode = AutoScaleMode.Font;
         ClientSize = new Size(231, 116);
-        Controls.Add(button1);
-        Controls.Add(label3);
-        Controls.Add(label2);
-        Controls.Add(label1);
+        Controls.Add(okButton);
+        Controls.Add(versionLabel);
+        Controls.Add(copyrightLabel);
+        Controls.Add(nameLabel);
         Name = "Form2";
         Text = "SCQ";
         ResumeLayout(false);

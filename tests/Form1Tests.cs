@@ -132,7 +132,7 @@ public sealed class Form1Tests : IDisposable
                 closedByOk = !dialog.Visible;
                 if (!closedByOk) dialog.Close();
             });
-            Field<Button>(form, "button1").PerformClick();
+            Field<Button>(form, "aboutButton").PerformClick();
             Assert.True(about!.IsDisposed);
         });
 
